@@ -1,0 +1,8 @@
+namespace TerTD
+{
+    public enum AnimState
+    {
+        Standing,
+        Walking
+    }
+}

@@ -1,0 +1,10 @@
+namespace TerTD
+{
+    public enum GameState
+    {
+        LevelSelect,
+        Ingame,
+        MainMenu,
+        Paused
+    }
+}

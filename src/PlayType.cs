@@ -1,0 +1,9 @@
+namespace TerTD
+{
+    public enum PlayType
+    {
+        Play,
+        Paused,
+        Rewind
+    }
+}

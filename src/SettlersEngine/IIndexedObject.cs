@@ -1,0 +1,8 @@
+using System;
+namespace SettlersEngine
+{
+    public interface IIndexedObject
+    {
+        int Index { get; set; }
+    }
+}

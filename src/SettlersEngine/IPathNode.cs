@@ -1,0 +1,7 @@
+namespace SettlersEngine
+{
+    public interface IPathNode<TUserContext>
+    {
+        bool IsWalkable(TUserContext inContext);
+    }
+}
