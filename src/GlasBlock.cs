@@ -7,7 +7,6 @@
  */
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using FarseerPhysics;
 using FarseerPhysics.Collision;
@@ -15,13 +14,7 @@ using FarseerPhysics.Common;
 using FarseerPhysics.Dynamics;
 using FarseerPhysics.Dynamics.Contacts;
 using FarseerPhysics.Factories;
-using FarseerPhysics.SamplesFramework;
-using FarseerPhysics.DebugViews;
 using ProjectMercury;
-using ProjectMercury.Renderers;
-using ProjectMercury.Emitters;
-using ProjectMercury.Modifiers;
-using ProjectMercury.ParticleSystems;
 using TerTD.Objects;
 
 namespace TerTD

@@ -12,7 +12,6 @@ using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Media;
 using FarseerPhysics;
@@ -20,14 +19,8 @@ using FarseerPhysics.Collision;
 using FarseerPhysics.Common;
 using FarseerPhysics.Dynamics;
 using FarseerPhysics.Dynamics.Contacts;
-using FarseerPhysics.DebugViews;
 using FarseerPhysics.Factories;
-using FarseerPhysics.SamplesFramework;
 using ProjectMercury;
-using ProjectMercury.Renderers;
-using ProjectMercury.Emitters;
-using ProjectMercury.Modifiers;
-using ProjectMercury.ParticleSystems;
 using TerTD.UI;
 
 namespace TerTD

@@ -4,6 +4,8 @@ namespace TerTD.Blocks
     using Microsoft.Xna.Framework;
     using Microsoft.Xna.Framework.Graphics;
     using System.Collections.Generic;
+    // The game class, not the XNA one that the using lines above bring in.
+    using Game = TerTD.Game;
 
     public class BGBlock
     {

@@ -5,6 +5,8 @@ namespace TerTD.Blocks
     using Krypton.Lights;
     using Microsoft.Xna.Framework;
     using Microsoft.Xna.Framework.Graphics;
+    // The game class, not the XNA one that the using lines above bring in.
+    using Game = TerTD.Game;
 
     public class BlockImage
     {

@@ -7,6 +7,8 @@ namespace TerTD.Blocks
     using Microsoft.Xna.Framework.Graphics;
     using TerTD.Objects;
     using TerTD.UI;
+    // The game class, not the XNA one that the using lines above bring in.
+    using Game = TerTD.Game;
 
 
     public class GoalBlock : Block{

@@ -6,6 +6,8 @@ namespace TerTD.Blocks
     using Microsoft.Xna.Framework;
     using Microsoft.Xna.Framework.Graphics;
     using TerTD.Objects;
+    // The game class, not the XNA one that the using lines above bring in.
+    using Game = TerTD.Game;
 
     public class GravityBlock : Block {
         public double lastContact;

@@ -5,7 +5,6 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using FarseerPhysics.Factories;
 using Krypton.Lights;
-using Krypton.Shadows;
 
 namespace TerTD.Blocks
 {

@@ -1,13 +1,9 @@
 using FarseerPhysics.Collision;
 using FarseerPhysics.Common;
-using FarseerPhysics.Controllers;
 using FarseerPhysics.Dynamics;
 using FarseerPhysics.Dynamics.Contacts;
 using FarseerPhysics.Factories;
 using ProjectMercury;
-using ProjectMercury.Emitters;
-using ProjectMercury.Modifiers;
-using ProjectMercury.Renderers;
 using System;
 using System.Xml.Serialization;
 using Krypton;

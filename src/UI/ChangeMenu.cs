@@ -4,6 +4,8 @@ namespace TerTD.UI
     using Microsoft.Xna.Framework.Graphics;
     using System.Collections.Generic;
     using TerTD.Blocks;
+    // The game class, not the XNA one that the using lines above bring in.
+    using Game = TerTD.Game;
 
     public static class ChangeMenu
     {

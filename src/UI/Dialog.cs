@@ -3,6 +3,8 @@ namespace TerTD.UI
     using Microsoft.Xna.Framework;
     using Microsoft.Xna.Framework.Graphics;
     using System.Collections.Generic;
+    // The game class, not the XNA one that the using lines above bring in.
+    using Game = TerTD.Game;
 
     public class Dialog
     {
