@@ -37,6 +37,7 @@ namespace TerTD
                 b.CollisionGroup = 2;
                 b.OnCollision += OnCollision;
                 b.OnSeparation += OnSeperation;
+                b.owner = this;
                 b.Position = _pos;
             }
 
@@ -52,6 +53,7 @@ namespace TerTD
                 b.CollisionGroup = 2;
                 b.OnCollision += OnCollision;
                 b.OnSeparation += OnSeperation;
+                b.owner = this;
                 b.Position = _pos;
             }
 

@@ -208,7 +208,7 @@ namespace TerTD.UI
         public static void Save()
         {
             
-            XmlTextWriter writer = new XmlTextWriter(Directory.GetCurrentDirectory() + "/Level/" + Level.name, null);
+            XmlTextWriter writer = new XmlTextWriter(Directory.GetCurrentDirectory() + "/Level/" + Level.name + ".xml", null);
 
             writer.WriteStartElement("level");
             writer.WriteAttributeString("arrowposx", (Level.arrow.startpos.X).ToString());//bei Änderung unten beachten!!!!!!
