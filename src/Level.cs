@@ -112,7 +112,9 @@ namespace TerTD
 
         public static void Update()
         {
-            if (paused || speed == 0)
+            // Time stands at speed 0 only: HandleInput sets speed 0 where paused and no time key is
+            // held, and holding D or A plays or rewinds even after a pause.
+            if (speed == 0)
                 status = PlayType.Paused;
             else if (speed > 0)
                 status = PlayType.Play;

@@ -155,7 +155,7 @@ namespace TerTD.Tests
         public static Player Spawn()
         {
             int before = Level.players.Count;
-            Click(652, 692);
+            Click(657 - 55 * SpawnBar.spawns.Count / 2 + 22, 692);
             Assert.Equal(before + 1, Level.players.Count);
             return Level.players[Level.players.Count - 1];
         }
