@@ -56,6 +56,11 @@ namespace TerTD.Tests
                             game = new Game();
                             game.RunOneFrame();
                         }
+                        // What a failed test may have left switched on.
+                        Level.edit = false;
+                        Game.debug = false;
+                        Game.showTips = true;
+                        Editor.buildid = -1;
                         Hold();
                         Mouse(0, 0, false);
                         Frames(2);
