@@ -123,8 +123,7 @@ namespace TerTD
 
             double elapsed = Game.gameTime.ElapsedGameTime.TotalMilliseconds;
             double before = leveltime;
-            if (status != PlayType.Paused)
-                leveltime += elapsed * speed;
+            leveltime += elapsed * speed;
             // A snapshot is due where level time passes a multiple of the interval, and one is
             // loaded where it goes back past one.
             double passed = Math.Floor(leveltime / snapInterval) - Math.Floor(before / snapInterval);
