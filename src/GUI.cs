@@ -71,7 +71,7 @@ namespace TerTD
                         && !HandleInput.leftclicked)
                     {
                         HandleInput.leftclicked = true;
-                        Level.Unpause();
+                        Level.Pause();
                     }
                 }
 

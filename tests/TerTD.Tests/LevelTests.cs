@@ -47,8 +47,9 @@ namespace TerTD.Tests
                 Assert.True(Level.isPlaying());
                 Assert.Equal(1, Level.speed);
 
-                // Holding D plays after a pause, and W speeds it up.
-                Press(Keys.Space);
+                // The button at the speed shown pauses, holding D plays after a pause, and W speeds it up.
+                Click(1200, 100);
+                Assert.True(Level.isPaused());
                 Hold(Keys.D);
                 Frames(1);
                 Hold(Keys.D, Keys.W);
