@@ -31,7 +31,7 @@ namespace TerTD.Blocks
         {
             if (Level.edit)
             {
-                hitbox = new Rectangle(pos.X, pos.Y, size.X * 32, size.Y * 32);
+                hitbox = new Rectangle(pos.X - 16, pos.Y - 16, size.X * 32, size.Y * 32);
                 if (HandleInput.mRect.Intersects(hitbox) && HandleInput.IsClicked(1) && !HandleInput.rightclicked)
                 {
                     Dispose();

@@ -35,6 +35,14 @@ namespace TerTD.Tests
 
                 Click(900, 100, right: true);
                 Assert.Equal(-1, Editor.buildid);
+
+                // A background block is drawn 16 pixels up and left of its position, and is deleted there.
+                BGBlock bg = new BGBlock(608, 288, 3, 2);
+                Level.bgblocks.Add(bg);
+                Click(700, 345, right: true);
+                Assert.Contains(bg, Level.bgblocks);
+                Click(598, 278, right: true);
+                Assert.DoesNotContain(bg, Level.bgblocks);
                 Press(Keys.Y);
             });
         }
