@@ -107,12 +107,20 @@ namespace SettlersEngine
         public void Update(T item)
         {
             int c = InnerList.Count;
-            //Switch in the front
-            while (item.Index - 1 >= 0 && OnCompare(item.Index - 1, item.Index) > 0)
-                SwitchElements(item.Index - 1, item.Index);
-            //Switch to the back
-            while (item.Index + 1 < c && OnCompare(item.Index + 1, item.Index) < 0)
-                SwitchElements(item.Index + 1, item.Index);
+            //Switch with the parent while it is bigger
+            while (item.Index > 0 && OnCompare((item.Index - 1) / 2, item.Index) > 0)
+                SwitchElements((item.Index - 1) / 2, item.Index);
+            //Switch with the smaller child while it is smaller
+            while (true)
+            {
+                int p = item.Index, p1 = 2 * p + 1, p2 = 2 * p + 2;
+                if (c > p1 && OnCompare(p, p1) > 0)
+                    p = p1;
+                if (c > p2 && OnCompare(p, p2) > 0)
+                    p = p2;
+                if (p == item.Index) break;
+                SwitchElements(p, item.Index);
+            }
         }
 
         //Get the "Prior" item without removing it

@@ -57,6 +57,38 @@ namespace TerTD.Tests
             Assert.Equal(12, cost);
         }
 
+        private class Item : IIndexedObject, System.IComparable<Item>
+        {
+            public int Priority;
+            public int Index { get; set; }
+
+            public int CompareTo(Item other)
+            {
+                return Priority.CompareTo(other.Priority);
+            }
+        }
+
+        [Fact]
+        public void TheQueuePopsTheSmallestFirstAfterPrioritiesChange()
+        {
+            PriorityQueue<Item> queue = new PriorityQueue<Item>();
+            List<Item> items = new List<Item>();
+            foreach (int priority in new[] { 10, 50, 20, 60, 70, 30, 40 })
+            {
+                items.Add(new Item { Priority = priority });
+                queue.Push(items[items.Count - 1]);
+            }
+            items[4].Priority = 15;
+            queue.Update(items[4]);
+            items[0].Priority = 100;
+            queue.Update(items[0]);
+
+            List<int> popped = new List<int>();
+            while (queue.Count > 0)
+                popped.Add(queue.Pop().Priority);
+            Assert.Equal(new[] { 15, 20, 30, 40, 50, 60, 100 }, popped);
+        }
+
         [Fact]
         public void FindsNothingWhereAWallClosesTheWay()
         {
