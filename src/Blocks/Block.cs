@@ -96,7 +96,8 @@ namespace TerTD.Blocks
         {
             active = true;
             b.Enabled = true;
-            Game.krypton.Hulls.Add(s);
+            if (!Game.krypton.Hulls.Contains(s))
+                Game.krypton.Hulls.Add(s);
         }
         public Block()
         {
