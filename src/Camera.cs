@@ -33,10 +33,9 @@ namespace TerTD
         public Vector2 GetWorldPos(Vector2 pos)
         {
             Vector2 newVector = new Vector2();
-            pos = ConvertUnits.ToSimUnits(pos);
             newVector.X = _pos.X + pos.X - (Game.graphics.GraphicsDevice.Viewport.Width * 0.5f) * (1 / Zoom);
             newVector.Y = _pos.Y + pos.Y - (Game.graphics.GraphicsDevice.Viewport.Height * 0.5f) * (1 / Zoom);
-            return newVector;
+            return ConvertUnits.ToSimUnits(newVector);
         }
 
         public Vector2 GetScreenPos(Vector2 pos)
