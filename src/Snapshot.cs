@@ -45,6 +45,7 @@ namespace TerTD
             p.b.Position = this.pos;            
             p.startcd = this.cd;            
             p.closestBlock = this.closest;
+            p.morph = this.morph;
             p.contacts = this.contacts;
             p.movespeed = this.speed;
 
