@@ -38,11 +38,11 @@ namespace TerTD
 
             mRect = new Rectangle(ms.X, ms.Y, 1, 1);
 
-            if (ClickedOnce2(0))
+            if (ReleasedOnce(0))
             {
                 lastLeftClick = Game.gameTime.TotalGameTime.TotalMilliseconds;
             }
-            if (ClickedOnce2(1))
+            if (ReleasedOnce(1))
             {
                 lastRightClick = Game.gameTime.TotalGameTime.TotalMilliseconds;
             }
@@ -218,7 +218,7 @@ namespace TerTD
             }
             return false;
         }
-        public static bool ClickedOnce2(int _buttonid)
+        public static bool ReleasedOnce(int _buttonid)
         {
             switch (_buttonid)
             {

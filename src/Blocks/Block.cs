@@ -210,7 +210,7 @@ namespace TerTD.Blocks
                 {
                     this.Dispose();
                 }
-                if (clicked && HandleInput.ClickedOnce2(0))
+                if (clicked && HandleInput.ReleasedOnce(0))
                 {
 
                     clicked = false;

@@ -123,7 +123,7 @@ namespace TerTD.Objects
 
                 if (clicked)
                 {
-                    if (HandleInput.ClickedOnce2(0))
+                    if (HandleInput.ReleasedOnce(0))
                     {
                         clicked = false;
                     }

@@ -86,7 +86,7 @@ namespace TerTD.UI
                 }
             }
 
-            if (drawRect == 1 && HandleInput.ClickedOnce2(0))
+            if (drawRect == 1 && HandleInput.ReleasedOnce(0))
                 drawRect = 2;
             if (drawRect == 2 && HandleInput.ClickedOnce(0))
             {
@@ -94,7 +94,7 @@ namespace TerTD.UI
                 drawRectangle.Y = HandleInput.ms.Y;
                 drawRect = 3;
             }
-            if (drawRect == 3 && HandleInput.ClickedOnce2(0))
+            if (drawRect == 3 && HandleInput.ReleasedOnce(0))
             {
                 drawRect = 0;
                 drawRectangle.Width = HandleInput.ms.X - drawRectangle.X;
