@@ -86,7 +86,7 @@ namespace TerTD
                 if (Zoom > 1.0f) Zoom = 1.0f;
                 totalsteps--;
             }
-            this._pos = new Vector2(1280 / 2, 720 / 2) - dynPos * (float)(1.0f / Zoom);
+            this._pos = new Vector2(1280 / 2, 720 / 2) - dynPos * (1.0f / Zoom);
         }
 
 

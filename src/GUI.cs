@@ -136,7 +136,7 @@ namespace TerTD
                 opacity = 255 * erroralpha;
 
                 if(erroralpha > 0)
-                    Game.spriteBatch.DrawString(fonthuge, errormsg, new Vector2(930, 280) - fonthuge.MeasureString(errormsg), new Color((int)((byte)opacity), 0, 0, (int)((byte)opacity)));
+                    Game.spriteBatch.DrawString(fonthuge, errormsg, new Vector2(930, 280) - fonthuge.MeasureString(errormsg), new Color((int)opacity, 0, 0, (int)opacity));
             }
 
             

@@ -151,7 +151,7 @@ namespace TerTD
                     }
                 }
 
-                Level.speed = (int)MathHelper.Clamp(Level.speed, -80, 80);
+                Level.speed = MathHelper.Clamp(Level.speed, -80, 80);
 
             }
         }

@@ -25,7 +25,7 @@ namespace TerTD.UI
         {           
             yoffset = 0;
                        
-            xoffset = (int)((float)size * (float)spawns.Count) / 2;
+            xoffset = size * spawns.Count / 2;
             rects.Clear();
             for (int i = 0; i < spawns.Count; i++)
             {                
