@@ -248,8 +248,8 @@ namespace TerTD.UI
                     }
                     if (b.b.UserData.ToString() == "speedblock")
                     {
-                        SpeedBlock lev = (SpeedBlock)b;
-                        writer.WriteAttributeString("reversed", lev.reversed.ToString());
+                        SpeedBlock speedblock = (SpeedBlock)b;
+                        writer.WriteAttributeString("reversed", speedblock.reversed.ToString());
                     }
                         
                     writer.WriteEndElement();
